@@ -111,6 +111,8 @@ public class AdMedManager : MonoBehaviour
         interstitial = new InterstitialAd(Settings.Instance.admobInterstitalAdId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
+        interstitial.OnAdClosed += HandleInterstitialClosed;
+        interstitial.OnAdFailedToLoad += HandleInterstitialFailed;
     }
     private void ReloadPocketInterstitial()
     {
@@ -409,6 +411,9 @@ public class AdMedManager : MonoBehaviour
             return;
         switch (RVType)
         {
+            case RewardVideoType.EnergyRevive:
+                Settings.Instance.NotifyEnergyReviveByVideo();
+                break;
             case RewardVideoType.RVT_DailyBonus:
                 if (DailyBonusManager.Instance)
                 {
