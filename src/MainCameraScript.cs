@@ -71,7 +71,8 @@ public class MainCameraScript : MonoBehaviour
             // TargetT must be assigned once Enable has been called.
             if (Time.timeScale > 0)
             {
-                float targetY = DefaultY;
+                // A running shake keeps its own y.
+                float targetY = IsCameraShakeCoroutineOn ? MyTransform.position.y : DefaultY;
 
                 if (IsShakeDuringHeadStartOn)
                 {
