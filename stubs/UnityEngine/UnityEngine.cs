@@ -22,7 +22,7 @@ namespace UnityEngine
         static List<Routine> Routines = new List<Routine>();
         static List<Action> Answers = new List<Action>();
         static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        static List<KeyValuePair<string, AsyncOperation>> Loads = new List<KeyValuePair<string, AsyncOperation>>();
+        static List<AsyncOperation> Loads = new List<AsyncOperation>();
         static int FrameCount;
         static float Now;
 
@@ -54,9 +54,9 @@ namespace UnityEngine
             Answers.Add(answer);
         }
 
-        internal static void Load(string name, AsyncOperation op)
+        internal static void Load(AsyncOperation op)
         {
-            Loads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
+            Loads.Add(op);
         }
 
         public static void Step(float seconds)
@@ -68,13 +68,13 @@ namespace UnityEngine
             Answers.Clear();
             foreach (Action answer in answers)
                 answer();
-            foreach (KeyValuePair<string, AsyncOperation> load in Loads.ToArray())
+            foreach (AsyncOperation load in Loads.ToArray())
             {
                 Loads.Remove(load);
                 foreach (GameObject go in Objects.Where(o => o.transform.parent == null && !o.Kept).ToArray())
                     Object.Destroy(go);
-                Scenes[load.Key]();
-                load.Value.isDone = true;
+                Scenes[load.Scene]();
+                load.isDone = true;
             }
             Call("Update");
             foreach (Routine r in Routines.ToArray())
@@ -348,6 +348,8 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
+        internal string Scene;
+
         public bool isDone { get; internal set; }
     }
 
@@ -398,8 +400,8 @@ namespace UnityEngine.SceneManagement
         // The scene is built on a later frame, after the current scene's non-kept root objects are destroyed.
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            AsyncOperation op = new AsyncOperation();
-            Engine.Load(sceneName, op);
+            AsyncOperation op = new AsyncOperation { Scene = sceneName };
+            Engine.Load(op);
             return op;
         }
     }
