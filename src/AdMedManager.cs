@@ -165,7 +165,7 @@ public class AdMedManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(LoadInterstitialAdAfter(5));
+            StartCoroutine(LoadVideoAdAfter(5));
             Debug.Log(" reward video not there");
         }
     }
@@ -442,6 +442,7 @@ public class AdMedManager : MonoBehaviour
 
     void AdClosed(string screenName, bool isRewarded)
     {
+        PocketInteristial = false;
         StartCoroutine(LoadPokktInterstitialAdAfter(1));
         // Closing a Pokkt interstitial also reloads the AdMob interstitial at once, without the
         // delay guard.

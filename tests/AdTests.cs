@@ -35,6 +35,12 @@ public class AdTests
         ads.ShowRewardVideo(RewardVideoType.RVT_StartAd);
         Run.Frames(1 / 60f);
         Assert.Equal("menu Revive", shown);
+
+        // A shown Pokkt interstitial is used up: while its recache fails, AdMob's is shown.
+        PokktAds.SetPokktConfig("", "", null, false);
+        Run.Frames(1.1f);
+        ads.ShowInterstitial();
+        Assert.Contains("ShowAdmobInteristial", Run.Log.ToString());
     }
 
     [Fact]
