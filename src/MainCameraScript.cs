@@ -53,8 +53,8 @@ public class MainCameraScript : MonoBehaviour
         _MinY = Camera.main.transform.position.y - _ScreenH / 2;
         // This requires child objects named "up" and "down". Find returns null otherwise and this
         // line throws.
-        transform.Find("up").localPosition = new Vector3(0, _MaxY);
-        transform.Find("down").localPosition = new Vector3(0, _MinY);
+        transform.Find("up").localPosition = new Vector3(0, _MaxY - MyTransform.position.y);
+        transform.Find("down").localPosition = new Vector3(0, _MinY - MyTransform.position.y);
 
 
         MyGameManager = GameManager.Instance;
@@ -185,7 +185,7 @@ public class MainCameraScript : MonoBehaviour
                 yield return null;
             }
 
-            MyTransform.position = new Vector3(MyTransform.position.x, 0, MyTransform.position.z);
+            MyTransform.position = new Vector3(MyTransform.position.x, camY, MyTransform.position.z);
             IsCameraShakeCoroutineOn = false;
         }
     }
